@@ -395,6 +395,7 @@ public class FightersController : MonoBehaviour
     {
         // Revives at half of max health, for example 100 max health gives 50.
         instance.playerRagdollController.Resurrect(instance.playerRagdollController.totalParameters.maxHealth * 0.5f);
+        AddStickman(instance.playerRagdollController, CharacterType.Player);
     }
 
     /// <summary>

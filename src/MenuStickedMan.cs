@@ -1,7 +1,5 @@
 using System;
-using GameSettingsScripts;
 using TemplateExtensions;
-using UIPanelManaging;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

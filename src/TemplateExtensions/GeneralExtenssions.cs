@@ -5,7 +5,6 @@ using Random = UnityEngine.Random;
 
 using System.Collections;
 using UnityEngine.SceneManagement;
-using GameSettingsScripts;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;

@@ -1,0 +1,8 @@
+public enum ItemType
+{
+	Weapon,
+	Shield,
+	Chestguard,
+	Helmet,
+	Boots
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using InAppPurchaser;
+
+/// <summary>
+/// A shop offer of in-fight boosters, paid with gold or crystals.
+/// </summary>
+public class ShopBoosterScript : MonoBehaviour
+{
+    public Image valueImage;
+    public Text priceText;
+    public Text countText;
+    public Button buyButton;
+
+    ValueType valueType;
+    int price;
+    int count;
+    BoosterType boosterType;
+
+    public void Init(ValueType valueType, Sprite valueSprite, int price, int count, BoosterType boosterType)
+    {
+        this.valueType = valueType;
+        this.price = price;
+        this.count = count;
+        this.boosterType = boosterType;
+
+        valueImage.sprite = valueSprite;
+        priceText.text = price.ToString();
+        countText.text = count.ToString();
+
+        buyButton.onClick.RemoveListener(Buy);
+        buyButton.onClick.AddListener(Buy);
+    }
+
+    void Buy()
+    {
+        if (Pay())
+        {
+            BonusController.AddBonus(boosterType, count);
+        }
+    }
+
+    /// <summary>
+    /// Takes the price; without enough of the currency, shows the not-enough message instead.
+    /// </summary>
+    bool Pay()
+    {
+        switch (valueType)
+        {
+            case ValueType.Gold:
+                if (price <= PlayerStickmanProfile.Gold)
+                {
+                    PlayerStickmanProfile.RemoveGold(price);
+                    return true;
+                }
+                MessagePopupManager.ShowNotEnoughGoldPopup();
+                return false;
+            case ValueType.Crystal:
+                if (price <= PlayerStickmanProfile.Crystal)
+                {
+                    PlayerStickmanProfile.RemoveCrystal(price);
+                    return true;
+                }
+                MessagePopupManager.ShowNotEnoughCrystalPopup();
+                return false;
+            default:
+                Debug.LogError("Booster offer can't be paid with " + valueType);
+                return false;
+        }
+    }
+}

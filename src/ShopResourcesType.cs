@@ -1,0 +1,9 @@
+/// <summary>
+/// The resource tabs of the shop.
+/// </summary>
+public enum ShopResourcesType
+{
+	Gold,
+	Energy,
+	Crystal
+}
