@@ -21,12 +21,16 @@ namespace Example
         /// <summary>Where show, prefs and the log go.</summary>
         public static TextWriter Output = Console.Out;
 
-        /// <summary>Clears the engine, reads the prefs file (null: memory only) and starts at the menu.</summary>
-        public static void Start(string prefsFile)
+        /// <summary>
+        /// Clears the engine, reads the prefs file (null: memory only), runs setup (a test's own
+        /// prefs) and starts at the menu.
+        /// </summary>
+        public static void Start(string prefsFile, Action setup = null)
         {
-            Engine.Reset();
             held = null;
+            Engine.Reset();
             PlayerPrefs.UseFile(prefsFile);
+            if (setup != null) setup();
             Engine.SoundPlayed += (source, clip, loop) =>
             {
                 if (Engine.PrintLog) Output.WriteLine("[sound] " + (clip != null ? clip.name : source.name) + (loop ? " (loop)" : string.Empty));
@@ -159,9 +163,12 @@ namespace Example
             Button button = t.GetComponent<Button>();
             if (button != null) parts.Append(button.interactable ? " [button]" : " [button, disabled]");
             text.AppendLine(path + parts);
-            foreach (Transform child in Enumerable.Range(0, t.childCount).Select(t.GetChild).ToArray())
+            Transform[] children = Enumerable.Range(0, t.childCount).Select(t.GetChild).ToArray();
+            foreach (Transform child in children)
             {
-                Describe(child, path + "/" + child.name, text);
+                // A second child of the same name is "Name#2", as paths take it.
+                int same = children.Where(c => c.name == child.name).ToList().IndexOf(child);
+                Describe(child, path + "/" + child.name + (same > 0 ? "#" + (same + 1) : string.Empty), text);
             }
         }
     }

@@ -186,7 +186,8 @@ namespace Example
         {
             PopupPanel panel = Ui.Popup(canvas, "InAppShop");
             InAppShopChoose choose = panel.gameObject.AddComponent<InAppShopChoose>();
-            AmazonInAppShop amazon = panel.gameObject.AddComponent<AmazonInAppShop>();
+            // On an object of its own: the popup's object is inactive until the shop opens.
+            AmazonInAppShop amazon = Ui.Thing("AmazonShop", null, Vector3.zero).AddComponent<AmazonInAppShop>();
             Ui.Btn(panel.transform, "Close", panel, "ClosePanel");
             choose.iOSPanel = Ui.Node("iOS", panel.transform);
             choose.amazonPanel = Ui.Node("Amazon", panel.transform);
@@ -237,7 +238,7 @@ namespace Example
             manager.notEnoughGoldPopup = NotEnough(canvas, "NotEnoughGold", "Not enough gold");
             manager.notEnoughCrystalPopup = NotEnough(canvas, "NotEnoughCrystal", "Not enough crystals");
             manager.simpleMessagePopup = MessageBox(canvas, "Message");
-            AmazonInAppShop amazon = canvas.GetComponentInChildren<AmazonInAppShop>(true);
+            AmazonInAppShop amazon = GameObject.Find("AmazonShop").GetComponent<AmazonInAppShop>();
             manager.inAppMessagePopup = amazon.messagePopup;
             manager.purchaseProgressPopup = amazon.purchaseProgress;
             manager.shopItemInfoMessage = ItemInfo(canvas);

@@ -107,12 +107,10 @@ public class Main : MonoBehaviour
 
     /// <summary>
     /// With loading, the "Loading" scene is shown and loads the scene itself; without, the scene
-    /// loads at once. Either way the new scene starts at normal speed, since the fight leaves the
-    /// time scale at 0 or 0.5.
+    /// loads at once.
     /// </summary>
     public static void LoadSceneS(string name, bool withLoading = true)
     {
-        Time.timeScale = 1f;
         if (withLoading)
         {
             sceneToLoad = name;

@@ -44,7 +44,6 @@ namespace UnityEngine
             if (logMessageReceived != null) logMessageReceived(message, stackTrace, type);
         }
 
-        internal static void ClearLogListeners() { logMessageReceived = null; }
     }
 
     public class AsyncOperation : YieldInstruction

@@ -165,7 +165,10 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> Roots() { return roots.Where(r => !r.destroyed).ToArray(); }
 
-        /// <summary>The object at a path of names from a root ("Canvas/TopPanel/Shop"), active or not.</summary>
+        /// <summary>
+        /// The object at a path of names from a root ("Canvas/TopPanel/Shop"), active or not;
+        /// "Name#2" is the second child of that name.
+        /// </summary>
         public static Transform FindPath(Transform start, string path)
         {
             string[] parts = path.Split('/');
@@ -173,7 +176,9 @@ namespace UnityEngine
             Transform current = start;
             for (int i = 1; i < parts.Length && current != null; i++)
             {
-                current = current.children.FirstOrDefault(c => c.name == parts[i] && !c.destroyed);
+                string[] name = parts[i].Split('#');
+                int index = name.Length > 1 ? int.Parse(name[1]) - 1 : 0;
+                current = current.children.Where(c => c.name == name[0] && !c.destroyed).Skip(index).FirstOrDefault();
             }
             return current;
         }
