@@ -162,21 +162,12 @@ namespace Example
         {
             PopupPanel panel = Ui.Popup(canvas, "LevelUp");
             LevelUpPopup popup = panel.gameObject.AddComponent<LevelUpPopup>();
-            Func<string, SingleParameterView> stat = name =>
-            {
-                SingleParameterView view = Ui.Node(name, panel.transform).AddComponent<SingleParameterView>();
-                view.yellowSlider = Ui.Bar(view.transform, "Yellow", 0, 300);
-                view.greenSlider = Ui.Bar(view.transform, "Green", 0, 300);
-                view.redSlider = Ui.Bar(view.transform, "Red", 0, 300);
-                view.value = Ui.Label(view.transform, "Value");
-                return view;
-            };
-            popup.attackView = stat("Attack");
-            popup.defenceView = stat("Defence");
-            popup.rageView = stat("Rage");
-            popup.healthView = stat("Health");
-            popup.speedView = stat("Speed");
-            popup.blockView = stat("Block");
+            popup.attackView = Ui.StatView(panel.transform, "Attack");
+            popup.defenceView = Ui.StatView(panel.transform, "Defence");
+            popup.rageView = Ui.StatView(panel.transform, "Rage");
+            popup.healthView = Ui.StatView(panel.transform, "Health");
+            popup.speedView = Ui.StatView(panel.transform, "Speed");
+            popup.blockView = Ui.StatView(panel.transform, "Block");
             popup.levelText = Ui.Label(panel.transform, "Level");
             popup.crystalsText = Ui.Label(panel.transform, "Crystals");
             Ui.Btn(panel.transform, "Ok", panel, "ClosePanel");

@@ -147,21 +147,12 @@ namespace Example
             EquipmentScene main = Shared.MainObject<EquipmentScene>(canvas, down, up);
             main.backgroundImage = Ui.Picture(canvas, "Background", Ui.Blank("equipment_back"));
 
-            System.Func<string, SingleParameterView> stat = name =>
-            {
-                SingleParameterView view = Ui.Node(name, canvas).AddComponent<SingleParameterView>();
-                view.yellowSlider = Ui.Bar(view.transform, "Yellow", 0, 300);
-                view.greenSlider = Ui.Bar(view.transform, "Green", 0, 300);
-                view.redSlider = Ui.Bar(view.transform, "Red", 0, 300);
-                view.value = Ui.Label(view.transform, "Value");
-                return view;
-            };
-            main.attackView = stat("Attack");
-            main.defenceView = stat("Defence");
-            main.rageView = stat("Rage");
-            main.healthView = stat("Health");
-            main.speedView = stat("Speed");
-            main.blockView = stat("Block");
+            main.attackView = Ui.StatView(canvas, "Attack");
+            main.defenceView = Ui.StatView(canvas, "Defence");
+            main.rageView = Ui.StatView(canvas, "Rage");
+            main.healthView = Ui.StatView(canvas, "Health");
+            main.speedView = Ui.StatView(canvas, "Speed");
+            main.blockView = Ui.StatView(canvas, "Block");
 
             GameObject doll = Ui.Node("Doll", canvas);
             main.dollFrame = doll.AddComponent<Image>();

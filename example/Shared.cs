@@ -223,9 +223,9 @@ namespace Example
             sound.soundOff = Ui.Blank("sound_off");
             sound.musicOn = Ui.Blank("music_on");
             sound.musicOff = Ui.Blank("music_off");
-            sound.soundToggle = Ui.Switch(panel.transform, "SoundToggle");
+            sound.soundToggle = Ui.Switch(panel.transform, "SoundToggle", null, true);
             sound.soundSlider = Ui.Bar(panel.transform, "SoundSlider");
-            sound.musicToggle = Ui.Switch(panel.transform, "MusicToggle");
+            sound.musicToggle = Ui.Switch(panel.transform, "MusicToggle", null, true);
             sound.musicSlider = Ui.Bar(panel.transform, "MusicSlider");
             Ui.ClickSounds(Ui.Btn(panel.transform, "Close", settings, "ClosePanel"), down, up);
             return settings;

@@ -115,9 +115,9 @@ public class AcceptBuyWindow : MonoBehaviour
         {
             buyButton.gameObject.SetActive(true);
         }
-        // Affordability only checks Coin against Gold and Crystal against Crystal. Any other value
+        // Affordability only checks Gold against Gold and Crystal against Crystal. Any other value
         // type leaves the button interactable.
-        if ((itemParameters.valueType == ValueType.Coin && PlayerStickmanProfile.Gold < itemParameters.price) ||
+        if ((itemParameters.valueType == ValueType.Gold && PlayerStickmanProfile.Gold < itemParameters.price) ||
             (itemParameters.valueType == ValueType.Crystal && PlayerStickmanProfile.Crystal < itemParameters.price))
         {
             buyButton.interactable = false;
@@ -145,8 +145,8 @@ public class AcceptBuyWindow : MonoBehaviour
     {
         AllXmlParameters.itemsInfo.BuyItem(itemParameters.id);
 
-        // Any value type other than Coin is charged in crystals.
-        if (itemParameters.valueType == ValueType.Coin)
+        // Any value type other than Gold is charged in crystals.
+        if (itemParameters.valueType == ValueType.Gold)
             PlayerStickmanProfile.RemoveGold(itemParameters.price);
         else
             PlayerStickmanProfile.RemoveCrystal(itemParameters.price);

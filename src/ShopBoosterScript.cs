@@ -35,38 +35,9 @@ public class ShopBoosterScript : MonoBehaviour
 
     void Buy()
     {
-        if (Pay())
+        if (ShopResourcesScript.Pay(valueType, price))
         {
             BonusController.AddBonus(boosterType, count);
-        }
-    }
-
-    /// <summary>
-    /// Takes the price; without enough of the currency, shows the not-enough message instead.
-    /// </summary>
-    bool Pay()
-    {
-        switch (valueType)
-        {
-            case ValueType.Gold:
-                if (price <= PlayerStickmanProfile.Gold)
-                {
-                    PlayerStickmanProfile.RemoveGold(price);
-                    return true;
-                }
-                MessagePopupManager.ShowNotEnoughGoldPopup();
-                return false;
-            case ValueType.Crystal:
-                if (price <= PlayerStickmanProfile.Crystal)
-                {
-                    PlayerStickmanProfile.RemoveCrystal(price);
-                    return true;
-                }
-                MessagePopupManager.ShowNotEnoughCrystalPopup();
-                return false;
-            default:
-                Debug.LogError("Booster offer can't be paid with " + valueType);
-                return false;
         }
     }
 }

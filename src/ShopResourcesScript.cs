@@ -33,7 +33,7 @@ public class ShopResourcesScript : MonoBehaviour
 
     void Buy()
     {
-        if (!Pay())
+        if (!Pay(valueType, price))
         {
             return;
         }
@@ -53,8 +53,9 @@ public class ShopResourcesScript : MonoBehaviour
 
     /// <summary>
     /// Takes the price; without enough of the currency, shows the not-enough message instead.
+    /// The booster offers pay the same way.
     /// </summary>
-    bool Pay()
+    public static bool Pay(ValueType valueType, int price)
     {
         switch (valueType)
         {

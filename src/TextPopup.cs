@@ -35,11 +35,11 @@ public class TextPopup : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the label, then opens the panel.
+    /// Opens the panel, then sets the label, so the message replaces the inspector text.
     /// </summary>
     public void ShowMessage(string message)
     {
-        SetText(message);
         panel.OpenPanel(false);
+        SetText(message);
     }
 }

@@ -30,6 +30,8 @@ namespace Tests
             Engine.PrintLog = false;
             Host.Output = TextWriter.Null;
             Application.logMessageReceived += OnLog;
+            // The last test's objects go first: their OnDestroy still sees the statics they set up.
+            Engine.Reset();
             ResetGameStatics();
             UnityEngine.Random.InitState(7);
             Host.Start(null, () =>
