@@ -66,15 +66,12 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float fixedDeltaTime = 0.02f;
-        public static int frameCount { get; internal set; }
 
         internal static void Reset()
         {
             timeScale = 1f;
-            deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
-            frameCount = 0;
+            deltaTime = unscaledDeltaTime = time = 0;
         }
     }
 

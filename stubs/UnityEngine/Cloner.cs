@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, Vector3? position)
+        internal static Object Clone(Object original, Vector3? position)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -19,7 +19,6 @@ namespace UnityEngine
             Engine.Build(() =>
             {
                 copy = CopyObjects(source, map);
-                if (parent != null) copy.transform.SetParent(parent, false);
                 if (position.HasValue) copy.transform.position = position.Value;
                 foreach (var pair in map)
                 {

@@ -84,9 +84,7 @@ namespace UnityEngine
         {
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
-            Time.unscaledTime += dt;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
 
             foreach (AsyncOperation load in loads) load.progress = 0.9f;
             AsyncOperation due = loads.FirstOrDefault();

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public struct Touch
     {
@@ -21,18 +21,16 @@ namespace UnityEngine
         static readonly bool[] buttonsDown = new bool[3];
         static readonly bool[] buttonsUp = new bool[3];
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        static Touch[] currentTouches = new Touch[0];
+        static readonly Touch[] currentTouches = new Touch[0];
 
         public static Vector3 mousePosition { get; private set; }
 
-        public static bool GetMouseButton(int button) { return buttons[button]; }
         public static bool GetMouseButtonDown(int button) { return buttonsDown[button]; }
         public static bool GetMouseButtonUp(int button) { return buttonsUp[button]; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
         public static int touchCount { get { return currentTouches.Length; } }
         public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
-        public static Touch GetTouch(int index) { return currentTouches[index]; }
 
         /// <summary>Host: moves the mouse; pressing or releasing the left button counts for this frame.</summary>
         public static void SetMouse(Vector3 position, bool pressed)
@@ -45,9 +43,6 @@ namespace UnityEngine
             }
             buttons[0] = pressed;
         }
-
-        /// <summary>Host: the touches of this frame.</summary>
-        public static void SetTouches(params Touch[] list) { currentTouches = list; }
 
         /// <summary>Host: a key pressed in this frame.</summary>
         public static void PressKey(KeyCode key) { keysDown.Add(key); }
@@ -62,7 +57,6 @@ namespace UnityEngine
         {
             EndFrame();
             for (int i = 0; i < 3; i++) buttons[i] = false;
-            currentTouches = new Touch[0];
             mousePosition = Vector3.zero;
         }
     }

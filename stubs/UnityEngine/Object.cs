@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
-        public int GetInstanceID() { return id; }
-
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = ReferenceEquals(a, null) || a.destroyed;
@@ -57,20 +55,11 @@ namespace UnityEngine
             return Engine.LiveComponents().Where(c => c is T && c.gameObject.activeInHierarchy).Cast<T>().ToArray();
         }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
+        public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Cloner.Clone(original, null, position);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, null); }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Clone(original, null, position);
+            return Cloner.Clone(original, position);
         }
     }
 

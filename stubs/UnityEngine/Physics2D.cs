@@ -53,7 +53,6 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public bool isKinematic;
-        public float gravityScale = 1f;
     }
 
     public class Collision2D

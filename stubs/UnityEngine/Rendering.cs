@@ -135,7 +135,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
         public RenderTexture targetTexture;
 
         /// <summary>The first active camera tagged MainCamera.</summary>

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
 
         /// <summary>Nothing is drawn: the alpha is set at once.</summary>
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
@@ -31,7 +30,6 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public Type type;
         public float fillAmount = 1f;
-        public bool preserveAspect;
     }
 
     public class Selectable : MonoBehaviour
@@ -137,7 +135,6 @@ namespace UnityEngine.UI
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-        public bool horizontal = true;
         Vector2 position;
 
         public Vector2 normalizedPosition
@@ -163,7 +160,6 @@ namespace UnityEngine.UI
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public class AspectRatioFitter : MonoBehaviour
