@@ -1,6 +1,7 @@
 // Stand-in of the Amazon In-App Purchasing v2 Unity plugin (com.amazon.device.iap.cpt): a store
 // that answers unpaid. Each request is logged and answered a frame later, as from a store:
-// product data not available, every purchase FAILED, purchase updates SUCCESSFUL with no receipts.
+// product data SUCCESSFUL with an empty product map (it knows no prices, so the buttons keep their
+// own text), every purchase FAILED, purchase updates SUCCESSFUL with no receipts.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -122,7 +123,7 @@ namespace com.amazon.device.iap.cpt
             {
                 RequestId = output.RequestId,
                 ProductDataMap = new Dictionary<string, ProductData>(),
-                Status = "NOT_AVAILABLE"
+                Status = "SUCCESSFUL"
             };
             Answer(() =>
             {

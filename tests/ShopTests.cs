@@ -48,11 +48,14 @@ namespace Tests
             Assert.Equal("Purchase failed.", Text("Canvas/InAppMessage/Message"));
 
             Run("click Canvas/InAppMessage/Ok", "wait 0.3", "click Canvas/Shop/Tabs/Crystal", "click Canvas/Shop/CrystalTab/Items/BuyCrystals", "wait 0.1");
-            Assert.True(Shown("Canvas/InAppShop"));
             Assert.False(Shown("Canvas/InAppShop/iOS"));
-            Assert.Equal("Connection lost. Please try again later.", Text("Canvas/InAppMessage/Message"));
-            Run("click Canvas/InAppMessage/Ok", "wait 0.5");
-            Assert.False(Shown("Canvas/InAppShop"));
+            Assert.True(Shown("Canvas/InAppShop/Amazon/Shield_x3"));
+            Run("click Canvas/InAppShop/Amazon/Shield_x3", "wait 0.5");
+            Assert.Contains("Log: [analytics] ButtonClick Inapp_item_button_click.Shield_x3", log);
+            Assert.Equal("Purchase failed.", Text("Canvas/InAppMessage/Message"));
+            Run("click Canvas/InAppMessage/Ok", "click Canvas/InAppShop/Amazon/Restore", "wait 0.5");
+            Assert.True(Shown("Canvas/InAppShop"));
+            Assert.False(Shown("Canvas/InAppShop/Amazon/Restore"));
             Assert.Equal("15", Text("Canvas/TopPanel/Crystal"));
 
             Assert.True(Shown("Canvas/Shop/Tabs/NoAds"));
