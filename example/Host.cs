@@ -33,7 +33,8 @@ namespace Example
             if (setup != null) setup();
             Engine.SoundPlayed += (source, clip, loop) =>
             {
-                if (Engine.PrintLog) Output.WriteLine("[sound] " + (clip != null ? clip.name : source.name) + (loop ? " (loop)" : string.Empty));
+                if (Engine.PrintLog) Output.WriteLine("[sound] " + (clip != null ? clip.name : source.name) + (loop ? " (loop)" : string.Empty)
+                    + " volume " + source.volume.ToString("0.##", CultureInfo.InvariantCulture));
             };
             Scenes.Register();
             Engine.StartScene("Menu");

@@ -52,8 +52,16 @@ namespace Tests
             Assert.Equal("sound_off", At("Canvas/SettingsPopup/SoundToggle").GetComponent<UnityEngine.UI.Image>().sprite.name);
             Assert.Equal(0.8f, At("Music").GetComponent<AudioSource>().volume, 3);
 
+            // The host prints the click's sound at the source's volume, now 0.
+            var printed = new System.IO.StringWriter();
+            Example.Host.Output = printed;
+            Engine.PrintLog = true;
+            Run("click Canvas/SettingsPopup/Close");
+            Engine.PrintLog = false;
+            Assert.Contains("[sound] ButtonDown volume 0", printed.ToString().Split(Environment.NewLine));
+
             // A fresh popup in another scene reads what was saved.
-            Run("click Canvas/SettingsPopup/Close", "click Canvas/Play", "wait 0.5", "click Canvas/TopPanel/Settings", "wait 0.3");
+            Run("click Canvas/Play", "wait 0.5", "click Canvas/TopPanel/Settings", "wait 0.3");
             Assert.False(At("Canvas/SettingsPopup/SoundToggle").GetComponent<UnityEngine.UI.Toggle>().isOn);
             Assert.Equal(0f, Value("Canvas/SettingsPopup/SoundSlider"));
             Assert.Equal(0.8f, Value("Canvas/SettingsPopup/MusicSlider"), 3);
