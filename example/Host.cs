@@ -77,7 +77,6 @@ namespace Example
                     return true;
                 case "hold":
                     held = new Vector2(Number(words[1]), Number(words[2]));
-                    Engine.PointerOverUI = false;
                     Frame();
                     return true;
                 case "release":

@@ -14,6 +14,7 @@ public class LevelInfo : XmlInfo
 	public LevelInfo(int id)
 	{
 		this.id = id;
+		this.items = new List<StickmanParametersInfo>();
 	}
 
 	/// <summary>
@@ -24,7 +25,7 @@ public class LevelInfo : XmlInfo
 	/// <summary>
 	/// The enemies, in the order they are placed in the arena.
 	/// </summary>
-	public List<StickmanParametersInfo> items { get; private set; } = new List<StickmanParametersInfo>();
+	public List<StickmanParametersInfo> items { get; private set; }
 
 	public override void Parse(XmlNode xml)
 	{

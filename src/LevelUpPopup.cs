@@ -17,14 +17,14 @@ public class LevelUpPopup : MonoBehaviour
     public Text levelText;
     public Text crystalsText;
 
-    public void OpenPanel(RagdollParameters old, RagdollParameters @new, int level, int crystals)
+    public void OpenPanel(RagdollParameters oldParameters, RagdollParameters newParameters, int level, int crystals)
     {
-        attackView.UpdateParameter(old.attack, @new.attack);
-        defenceView.UpdateParameter(old.defence, @new.defence);
-        rageView.UpdateParameter(old.rage, @new.rage);
-        healthView.UpdateParameter(old.maxHealth, @new.maxHealth);
-        speedView.UpdateParameter(old.maxSpeed, @new.maxSpeed);
-        blockView.UpdateParameter(old.block, @new.block);
+        attackView.UpdateParameter(oldParameters.attack, newParameters.attack);
+        defenceView.UpdateParameter(oldParameters.defence, newParameters.defence);
+        rageView.UpdateParameter(oldParameters.rage, newParameters.rage);
+        healthView.UpdateParameter(oldParameters.maxHealth, newParameters.maxHealth);
+        speedView.UpdateParameter(oldParameters.maxSpeed, newParameters.maxSpeed);
+        blockView.UpdateParameter(oldParameters.block, newParameters.block);
 
         levelText.text = level.ToString();
         crystalsText.text = crystals.ToString();

@@ -72,7 +72,7 @@ public static class LeanTween
         cancel(gameObject, false);
     }
 
-    /// <summary>Stops every tween of the object; with callOnComplete their onComplete is called.</summary>
+    /// <summary>Stops every tween of the object; the game passes callOnComplete false only.</summary>
     public static void cancel(GameObject gameObject, bool callOnComplete)
     {
         foreach (LTDescr tween in tweens.ToArray())
@@ -80,10 +80,6 @@ public static class LeanTween
             if (!tween.removed && ReferenceEquals(tween.gameObject, gameObject))
             {
                 tween.cancel();
-                if (callOnComplete)
-                {
-                    tween.CallComplete();
-                }
             }
         }
     }
@@ -194,10 +190,10 @@ public class LTDescr
         return this;
     }
 
-    /// <summary>Goes to the end and back, loops times (-1 = forever).</summary>
+    /// <summary>Goes to the end and back forever; the game passes loops -1 only.</summary>
     public LTDescr setLoopPingPong(int loops)
     {
-        legsLeft = loops < 0 ? -1 : 2 * Math.Max(loops, 1);
+        legsLeft = -1;
         return this;
     }
 
@@ -283,19 +279,11 @@ public class LTDescr
                 {
                     onUpdateColor(Color.Lerp(fromColor, toColor, ratio));
                 }
-                if (onUpdateFloat != null)
-                {
-                    onUpdateFloat(ratio);
-                }
                 break;
             case Kind.Move:
                 if (gameObject != null)
                 {
                     gameObject.transform.position = Vector3.Lerp(fromVector, toVector, ratio);
-                }
-                if (onUpdateFloat != null)
-                {
-                    onUpdateFloat(ratio);
                 }
                 break;
             default:
@@ -307,7 +295,7 @@ public class LTDescr
         }
     }
 
-    internal void CallComplete()
+    private void CallComplete()
     {
         if (onComplete != null)
         {

@@ -7,10 +7,10 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer,
-        WindowsEditor, IPhonePlayer, Android, LinuxPlayer, WP8Player
+        WindowsEditor, Android, LinuxPlayer, WP8Player
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Application
     {

@@ -29,9 +29,6 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit.</summary>
         public static bool HasQuit { get; internal set; }
 
-        /// <summary>Where the mouse is pressed and whether the pointer is over the UI, set by the host.</summary>
-        public static bool PointerOverUI { get; set; }
-
         /// <summary>Raised for each sound that starts (the source, its clip, and whether it loops).</summary>
         public static event Action<AudioSource, AudioClip, bool> SoundPlayed;
 
@@ -151,7 +148,6 @@ namespace UnityEngine
             activeScene = string.Empty;
             fixedTime = 0;
             HasQuit = false;
-            PointerOverUI = false;
             SoundPlayed = null;
             Time.Reset();
             Input.Reset();

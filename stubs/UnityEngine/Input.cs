@@ -1,10 +1,10 @@
-// Stand-in for the Unity engine's Input and EventSystems: the host sets the mouse, touches, keys and
-// whether the pointer is over the UI for each frame; the scripts read them.
+// Stand-in for the Unity engine's Input and EventSystems: the host sets the mouse and keys for each
+// frame; the scripts read them. There are no touches (touchCount is always 0).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Ended, Canceled }
 
     public enum KeyCode { None = 0, Escape = 27 }
 
@@ -70,8 +70,9 @@ namespace UnityEngine.EventSystems
 
         public static EventSystem current { get { return system; } }
 
-        public bool IsPointerOverGameObject() { return Engine.PointerOverUI; }
-        public bool IsPointerOverGameObject(int pointerId) { return Engine.PointerOverUI; }
+        /// <summary>No raycasts: the pointer is never taken to be over the UI.</summary>
+        public bool IsPointerOverGameObject() { return false; }
+        public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 
     public class BaseEventData
@@ -96,7 +97,7 @@ namespace UnityEngine.EventSystems
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+    public enum EventTriggerType { PointerDown, PointerClick }
 
     /// <summary>Runs its entries' callbacks for the pointer events it gets.</summary>
     public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerClickHandler

@@ -73,8 +73,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -90,7 +88,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
 
         public bool activeSelf { get { return active; } }
 
@@ -229,11 +226,8 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
@@ -281,10 +275,6 @@ namespace UnityEngine
             if (coroutine.done) coroutines.Remove(coroutine);
             return coroutine;
         }
-
-        public void StopCoroutine(Coroutine coroutine) { coroutines.Remove(coroutine); }
-
-        public void StopAllCoroutines() { coroutines.Clear(); }
 
         /// <summary>Calls the named method after a delay in scaled time.</summary>
         public void Invoke(string methodName, float time)

@@ -61,8 +61,6 @@ namespace UnityEngine
         public Collider2D otherCollider { get; internal set; }
         public Vector2 relativeVelocity { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public abstract class Collider2D : Behaviour

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's PlayerPrefs: ints, floats and strings by key, kept in a file
-// named by the host (Engine.PrefsFile) so that a second start sees the first one's progress.
+// named by the host (PlayerPrefs.UseFile) so that a second start sees the first one's progress.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -47,7 +47,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); }
-        public static void DeleteAll() { values.Clear(); }
 
         public static void Save()
         {

@@ -7,9 +7,9 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { ARGB32 = 5, RGBA32 = 4 }
+    public enum TextureFormat { ARGB32 = 5 }
     public enum RenderTextureFormat { ARGB32 = 0 }
-    public enum RenderTextureReadWrite { Default = 0, Linear = 1 }
+    public enum RenderTextureReadWrite { Linear = 1 }
 
     public class Texture : Object
     {

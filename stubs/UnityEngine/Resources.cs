@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Resources and TextAsset: text files and PNGs from the Resources
-// folder beside the build (path without extension), and prefabs that the host registers.
+// folder beside the build (path without extension), and prefabs registered by a test.
 using System;
 using System.Collections.Generic;
 using System.IO;

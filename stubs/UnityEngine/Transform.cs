@@ -34,10 +34,6 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return children[index]; }
 
-        public Transform Find(string path) { return Engine.FindPath(this, name + "/" + path); }
-
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             Vector3 world = position;
@@ -86,18 +82,6 @@ namespace UnityEngine
         {
             get { return new Vector3(localEulerAngles.x, localEulerAngles.y, worldAngle); }
             set { localEulerAngles = new Vector3(value.x, value.y, value.z - (parentTransform != null ? parentTransform.worldAngle : 0)); }
-        }
-
-        public Quaternion rotation
-        {
-            get { return Quaternion.Euler(0, 0, worldAngle); }
-            set { eulerAngles = value.eulerAngles; }
-        }
-
-        public Quaternion localRotation
-        {
-            get { return Quaternion.Euler(localEulerAngles.x, localEulerAngles.y, localEulerAngles.z); }
-            set { localEulerAngles = value.eulerAngles; }
         }
 
         public Vector3 TransformPoint(Vector3 local)

@@ -25,7 +25,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Simple, Filled }
 
         public Sprite sprite;
         public Type type;
@@ -159,12 +159,11 @@ namespace UnityEngine.UI
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
     }
 
     public class AspectRatioFitter : MonoBehaviour
     {
-        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
+        public enum AspectMode { None, WidthControlsHeight }
 
         public AspectMode aspectMode;
         public float aspectRatio = 1f;
