@@ -147,7 +147,7 @@ public class LTDescr
     private Action<object> onCompleteWithParam;
     private object onCompleteParam;
     private LeanTweenType ease = LeanTweenType.linear;
-    private int legsLeft = 1; // one-way passes left; -1 = forever
+    private bool pingPong;
     private bool backward;
     private bool started;
     private float passed;
@@ -193,7 +193,7 @@ public class LTDescr
     /// <summary>Goes to the end and back forever; the game passes loops -1 only.</summary>
     public LTDescr setLoopPingPong(int loops)
     {
-        legsLeft = -1;
+        pingPong = true;
         return this;
     }
 
@@ -222,11 +222,7 @@ public class LTDescr
         // The small margin keeps summed frame times (6 x 1/60 s for 0.1 s) from missing a frame.
         while (passed >= time - 0.0001f)
         {
-            if (legsLeft > 0)
-            {
-                legsLeft--;
-            }
-            if (legsLeft == 0 || time <= 0f)
+            if (!pingPong || time <= 0f)
             {
                 Finish();
                 return;
@@ -259,7 +255,6 @@ public class LTDescr
     private void Finish()
     {
         cancel();
-        // A ping-pong whose last pass went back ends where it began; otherwise at the end value.
         Apply(Ratio(1f));
         CallComplete();
     }
