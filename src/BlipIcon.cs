@@ -98,7 +98,8 @@ public class BlipIcon : MonoBehaviour
     private void OnDestroy()
     {
         // stop blipping on destroy to pervent a callback
-        // from being fired after destruction
-        StopBlip();
+        // from being fired after destruction; without Start there is nothing to stop
+        if (tweens != null)
+            StopBlip();
     }
 }

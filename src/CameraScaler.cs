@@ -107,10 +107,10 @@ public class CameraScaler : MonoBehaviour
                     ymax = t.position.y;
             }
 
-            // Size is measured from the world origin, not from the group's centre: objects at x=-3
-            // and x=8 with height ≤ 2 and aspect 1.5 give size 8.
+            // Size is the half height, measured from the world origin, not from the group's centre:
+            // objects at x=-3 and x=8 with height ≤ 2 and aspect 1.5 give size 8 / 1.5.
             size = Mathf.Max(Mathf.Abs(ymin), Mathf.Abs(ymax));
-            size = Mathf.Max(Mathf.Max(size * mainCamera.aspect, Mathf.Abs(xmin)), Mathf.Abs(xmax));
+            size = Mathf.Max(Mathf.Max(size, Mathf.Abs(xmin) / mainCamera.aspect), Mathf.Abs(xmax) / mainCamera.aspect);
             size = Mathf.Min(size, maxSize);
             // minSize is applied last, so it wins if it exceeds maxSize.
             size = Mathf.Max(size, minSize);

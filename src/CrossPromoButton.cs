@@ -17,11 +17,9 @@ public class CrossPromoButton : MonoBehaviour
         Main.CheckBuildParams();
         currentParams = AMConfigsParser.AMParseJsonConfig.GetAMBuildParams();
 
-        // Read before the null check below, so a null params object throws here.
-        string ifFreeAndApple = currentParams.innerID;
-
         if (currentParams != null)
         {
+            string ifFreeAndApple = currentParams.innerID;
             if (ifFreeAndApple == "ios.405381.app-store" ||
                 (currentParams.innerID.EndsWith(".amazon") &&
                  currentParams.payment != "pro"))

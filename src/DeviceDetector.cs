@@ -52,7 +52,7 @@ public class DeviceDetector : MonoBehaviour
 
     private static bool IsTablet()
     {
-        return GetMinPhysicalScreenSize() < MAX_TABLET_SCREEN_SIZE;
+        return GetMinPhysicalScreenSize() >= MAX_TABLET_SCREEN_SIZE;
     }
 
     private static bool? _isDesktop = null;

@@ -171,7 +171,8 @@ public class EquipmentScene : StickmanMain
 		// (100, 50).
 		Rect area = new Rect(min, max - min);
 
-		Camera.main.targetTexture = new RenderTexture (Screen.width,Screen.height, 0, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Linear);
+		RenderTexture renderTexture = new RenderTexture (Screen.width,Screen.height, 0, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Linear);
+		Camera.main.targetTexture = renderTexture;
 		RenderTexture.active = Camera.main.targetTexture;
 
         Texture2D source= new Texture2D(
@@ -193,8 +194,10 @@ public class EquipmentScene : StickmanMain
 		// drawing into the texture.
 		Camera.main.targetTexture = null;
 		RenderTexture.active = null;
+		Destroy(renderTexture);
 
 		SaveAvatar (source);
+		Destroy(source);
 
 
     }

@@ -85,9 +85,8 @@ public class FightersController : MonoBehaviour
 
     public void ReturnLayerNumberToFree(int number)
     {
-        // If the pool is empty the stack is rebuilt full and the returned number is dropped, since
-        // it is already back in the new stack.
-        if (freeLayerNumbers == null || freeLayerNumbers.Count == 0)
+        // If the pool was never built it is built full, and the returned number is already in it.
+        if (freeLayerNumbers == null)
         {
             Debug.Log("freeLayers not initialized. Initialisation");
             InitFreeLayers();

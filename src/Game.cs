@@ -198,7 +198,7 @@ public class Game : StickmanMain
 
     public void ShowPause()
     {
-        if (pausePopup.isShowing || finishPopup.isShowing)
+        if (pausePopup.isShowing || finishPopup.isShowing || isFinishInvoked)
         {
             Debug.LogWarning("Can't show pause!");
             return;

@@ -263,7 +263,7 @@ public class GameController : MonoBehaviour
         // The floor is raised by the banner height so fighters stay above the ad; the other walls
         // sit just outside visibleArena.
         Bottom.gameObject.transform.position = new Vector3(
-            renderer.bounds.center.x, renderer.bounds.min.y + bannerOffset - Bottom.size.y * 0.5f, 0);
+            renderer.bounds.center.x, visibleArena.yMin + bannerOffset - Bottom.size.y * 0.5f, 0);
         cameraHalfWidth = mainCamera.orthographicSize * mainCamera.aspect;
         cameraHalfHeight = mainCamera.orthographicSize;
         Left.size = new Vector2(5, visibleArena.height);

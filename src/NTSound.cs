@@ -115,9 +115,11 @@ public class NTSound : MonoBehaviour
 
 	void OnDestroy()
 	{
-		// Removes by name, so a duplicate that was never registered takes the original's entry out
-		// with it.
-		dictionary.Remove(gameObject.name);
+		// Removes the entry only if it is this one, so a duplicate that was never registered leaves
+		// the original's entry in place.
+		NTSound registered;
+		if (dictionary.TryGetValue(gameObject.name, out registered) && registered == this)
+			dictionary.Remove(gameObject.name);
 	}
 
 	public static void PauseAllLoops()

@@ -107,6 +107,8 @@ public class RagdollController : MonoBehaviour
             _isRageMode = value;
             foreach (SpriteRenderer sr in sr_power)
                 sr.enabled = _isRageMode;
+            if (value)
+                currentRageTimer = rageTime;
         }
     }
 
@@ -179,6 +181,8 @@ public class RagdollController : MonoBehaviour
         if (OnStartDestroyRagdoll != null)
             OnStartDestroyRagdoll(this);
 
+        // Update stops running once inactive, so a spin would never end on its timer.
+        FinishSuperHit();
         isActive = false;
         // Without joints the limbs fall loose. The layer change stops them from taking part in the
         // fight.
@@ -358,14 +362,16 @@ public class RagdollController : MonoBehaviour
 
     public void FinishSuperHit()
     {
-        // Ends any spin that is still running before its timer runs out.
+        // Ends any spin that is still running before its timer runs out, and its looped sound.
         if (handMode == 1)
         {
+            GameVaraibles.instance.FistSound.Stop();
             slowarm();
         }
 
         if (legMode == 1)
         {
+            GameVaraibles.instance.FootSound.Stop();
             slowleg();
         }
     }

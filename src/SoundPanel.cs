@@ -227,13 +227,14 @@ public class SoundPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Syncs the controls to the current volumes. Each assignment fires the listeners above.
+    /// Syncs the controls to the current volumes. Each assignment fires the listeners above; the
+    /// slider goes first, so its listener turns the toggle without the toggle's volume restore.
     /// </summary>
     public void OnOpenSoundPanel()
     {
-        soundToggle.isOn = NTSound.volume != 0;
         soundSlider.value = NTSound.volume;
-        musicToggle.isOn = NTMusic.volume != 0;
+        soundToggle.isOn = NTSound.volume != 0;
         musicSlider.value = NTMusic.volume;
+        musicToggle.isOn = NTMusic.volume != 0;
     }
 }

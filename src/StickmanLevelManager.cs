@@ -31,10 +31,10 @@ public static class StickmanLevelManager
 	{
 		get
 		{
-			// An unset or out-of-range level falls back to the one after the last passed. Example:
-			// 4 passed gives 5.
+			// An unset or out-of-range level falls back to the one after the last passed, and to the
+			// last level once all are passed. Example: 4 passed gives 5.
 			if (_currentLevelNumber < 1 || _currentLevelNumber > myLevelsInfo.CountLevels())
-				_currentLevelNumber = GetPassedLevels() + 1;
+				_currentLevelNumber = Mathf.Min(GetPassedLevels() + 1, myLevelsInfo.CountLevels());
 
 			return _currentLevelNumber;
 		}

@@ -75,6 +75,21 @@ namespace Tests
         }
 
         [Fact]
+        public void OnAScreenWiderThanTheBackgroundTheFloorIsTheVisibleBottom()
+        {
+            Screen.width = 1920;
+            try
+            {
+                EnterLevel(1);
+                Assert.Equal(GameController.instance.visibleArena.yMin, At("Walls/Bottom").GetComponent<BoxCollider2D>().bounds.max.y, 3);
+            }
+            finally
+            {
+                Screen.width = 1280;
+            }
+        }
+
+        [Fact]
         public void BackOrRegainedFocusPausesTheFightAndResumeGoesOn()
         {
             EnterLevel(1);

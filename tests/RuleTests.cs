@@ -37,6 +37,14 @@ namespace Tests.RuleTests
         }
 
         [Fact]
+        public void WithEveryLevelPassedTheCurrentLevelIsTheLast()
+        {
+            StickmanLevelManager.SetPassedLevels(40);
+
+            Assert.Equal(40, StickmanLevelManager.currentLevelNumber);
+        }
+
+        [Fact]
         public void PassedLevelsOpenTheNextLevelOnly()
         {
             Assert.True(StickmanLevelManager.GetIsLevelOpened(1));
@@ -301,6 +309,33 @@ namespace Tests.RuleTests
             player.additionalParameters += new RagdollParameters { rage = -player.totalParameters.rage };
             Assert.Equal(0f, Hit());
         }
+
+        [Fact]
+        public void RageTurnedOnAgainAfterItRanOutLastsAgain()
+        {
+            enemy.isActive = false;
+            player.isRageMode = true;
+            Run("wait 5.1");
+            Assert.False(player.isRageMode);
+
+            player.isRageMode = true;
+            Run("wait 1");
+            Assert.True(player.isRageMode);
+        }
+
+        [Fact]
+        public void DyingMidSpinEndsTheSpinAndItsLoopedSound()
+        {
+            AudioSource foot = GameVaraibles.instance.FootSound.GetComponent<AudioSource>();
+            Run("click Canvas/Kick", "wait 0.1");
+            Assert.True(foot.isPlaying);
+
+            player.RecieveDamage(1000);
+            Run("wait 0.1");
+
+            Assert.False(foot.isPlaying);
+            Assert.False(player.leftLegJoint.useMotor);
+        }
     }
 
     #endregion
@@ -337,6 +372,19 @@ namespace Tests.RuleTests
             Run("wait 0.5");
             Assert.True(Finish.isShowing);
             Assert.True(Shown("Canvas/Finish/Next"));
+        }
+
+        [Fact]
+        public void ALayerGivenBackWhenAllAreTakenIsTheNextHandedOut()
+        {
+            FightersController fighters = FightersController.instance;
+            RagdollController enemy = Enemies()[0];
+            for (int i = 0; i < FightersController.stickmanLayersNumber - 3; i++) fighters.TakeFreeLayerNumber();
+
+            enemy.RecieveDamage(1000);
+            Run("wait 1.5");
+
+            Assert.Equal("Ragdoll" + fighters.TakeFreeLayerNumber(), LayerMask.LayerToName(enemy.gameObject.layer));
         }
 
         [Fact]

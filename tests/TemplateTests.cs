@@ -189,6 +189,7 @@ namespace Tests
 
             Game.instance.InvokeFinish(0.5f, true);
             Game.instance.InvokePause(0f);
+            Run("focus");
             Host.Wait(0.6f);
 
             Assert.Equal("You win!", popup.resultLabel.text);

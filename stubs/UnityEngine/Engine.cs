@@ -340,7 +340,12 @@ namespace UnityEngine
                     DestroyNow(go);
                     continue;
                 }
-                var c = (Component)obj;
+                var c = obj as Component;
+                if (c == null)
+                {
+                    obj.destroyed = true;
+                    continue;
+                }
                 var b = c as MonoBehaviour;
                 if (b != null && b.awoken)
                 {

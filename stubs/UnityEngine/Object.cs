@@ -30,7 +30,7 @@ namespace UnityEngine
         public override int GetHashCode() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        /// <summary>Destroys a GameObject or Component at the end of the frame.</summary>
+        /// <summary>Destroys a GameObject, Component or asset (a texture) at the end of the frame.</summary>
         public static void Destroy(Object obj)
         {
             if (obj == null) return;
