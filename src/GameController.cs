@@ -117,9 +117,9 @@ public class GameController : MonoBehaviour
             });
         }
         Game.instance.finishPopup.onOpenPanel.AddListener(Game.instance.topPanel.ShowTopPanel);
-        Game.instance.finishPopup.onClosePanel.AddListener(Game.instance.topPanel.HideTopPanel);
+        Game.instance.finishPopup.onClosePanel.AddListener(() => { if (numberOfOpenedPopups == 0) Game.instance.topPanel.HideTopPanel(); });
         Game.instance.pausePopup.onOpenPanel.AddListener(Game.instance.topPanel.ShowTopPanel);
-        Game.instance.finishPopup.onClosePanel.AddListener(Game.instance.topPanel.HideTopPanel);
+        Game.instance.pausePopup.onClosePanel.AddListener(() => { if (numberOfOpenedPopups == 0) Game.instance.topPanel.HideTopPanel(); });
 
         PlayerStickmanProfile.OnLevelUp += OpenLevelUpPopup;
 
