@@ -147,7 +147,7 @@ public class BonusController : MonoBehaviour
 	public void ClickHealBonus ()
 	{
 		if (GetBonusQuantity (BoosterType.Health) > 0) {
-			FightersController.instance.playerRagdollController.HealPercent (15);
+			FightersController.instance.playerRagdollController.HealPercent (RagdollController.standartHeal);
 			RemoveBonus (BoosterType.Health, 1);
 			UpdateHealQuantity ();			
 			HealthButton.StartCount ();

@@ -21,7 +21,7 @@ public class ExpierenceView : MonoBehaviour {
 
 		min = AllXmlParameters.baseParametersInfo.GetBaseParameters (currentLevelNumber).expierence;
 		// Level 10 has no next threshold, so an upper bound 1000 above its own is used instead.
-		if (currentLevelNumber == 10) {
+		if (currentLevelNumber == PlayerStickmanProfile.maxPlayerLevel) {
 			max =  min + 1000 ;
 		} else {
 			max = AllXmlParameters.baseParametersInfo.GetBaseParameters (currentLevelNumber+ 1).expierence;
@@ -51,7 +51,7 @@ public class ExpierenceView : MonoBehaviour {
 		expierenceProgressBar.value = newValue;
 		int currentLevelNumber = AllXmlParameters.baseParametersInfo.GetLevelNumber(newValue);
 		// At level 10 the range is reset to 0–1 and filled, so the bar always looks complete.
-		if (currentLevelNumber == 10) {
+		if (currentLevelNumber == PlayerStickmanProfile.maxPlayerLevel) {
 			expierenceProgressBar.minValue = 0;
 			expierenceProgressBar.maxValue = 1;
 			expierenceProgressBar.value = 1;
