@@ -22,8 +22,7 @@ public class BaseProfile
     public bool firstLaunch { 
         get {
             // A missing key counts as a first launch.
-            bool result = PlayerPrefs.GetInt("firstLaunch", 1) == 1;
-            return result;
+            return PlayerPrefs.GetInt("firstLaunch", 1) == 1;
         }
         set {
             PlayerPrefs.SetInt("firstLaunch", value ? 1 : 0);

@@ -19,8 +19,7 @@ public class CrossPromoButton : MonoBehaviour
 
         if (currentParams != null)
         {
-            string ifFreeAndApple = currentParams.innerID;
-            if (ifFreeAndApple == "ios.405381.app-store" ||
+            if (currentParams.innerID == "ios.405381.app-store" ||
                 (currentParams.innerID.EndsWith(".amazon") &&
                  currentParams.payment != "pro"))
             {

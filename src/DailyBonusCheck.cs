@@ -103,26 +103,26 @@ public class DailyBonusCheck : MonoBehaviour {
             int allCellsCount = dailyPopup.allCells.Length;
             // Centers today in the window. With 7 cells and step 10, the window starts at 7; early
             // steps clamp to 0.
-            int startInde = Mathf.Max(0, currentDailyStep - allCellsCount / 2);
+            int startIndex = Mathf.Max(0, currentDailyStep - allCellsCount / 2);
 
             SingleDailyBonus[] allPrizes = new SingleDailyBonus[allCellsCount];
             int counter = 0;
             // Fills from the fixed start prizes first, then wraps through the cycle prizes.
-            for (int i = startInde; i < startPrizes.Length && counter < allCellsCount; i++) {
+            for (int i = startIndex; i < startPrizes.Length && counter < allCellsCount; i++) {
                 allPrizes[counter] = startPrizes[i];
                 counter++;
             }
             for (int i = counter; i < allCellsCount; i++) {
                 // Cycle index counts from the end of the start prizes. With 5 start and 3 cycle
                 // prizes, day 9 maps to 4 % 3 = 1.
-                int cycleIndex = startInde + i - startPrizes.Length;
+                int cycleIndex = startIndex + i - startPrizes.Length;
                 while (cycleIndex >= cyclePrizes.Length) {
                     cycleIndex -= cyclePrizes.Length;
                 }
                 allPrizes[i] = cyclePrizes[cycleIndex];
             }
 
-            dailyPopup.Init(startInde, currentDailyStep, allPrizes);
+            dailyPopup.Init(startIndex, currentDailyStep, allPrizes);
             // Stays in memory only; it is saved when the prize is claimed, so closing without
             // claiming shows the popup again next launch.
             lastDate = System.DateTime.Now;

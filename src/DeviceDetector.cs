@@ -5,7 +5,7 @@ public class DeviceDetector : MonoBehaviour
     /// <summary>
     /// Threshold in inches, compared with the shorter screen side.
     /// </summary>
-    private static float MAX_TABLET_SCREEN_SIZE = 7f;
+    private static float MIN_TABLET_SCREEN_SIZE = 7f;
 
     /// <summary>
     /// Returns a platform label. Android and Windows player builds are split further by screen size
@@ -52,7 +52,7 @@ public class DeviceDetector : MonoBehaviour
 
     private static bool IsTablet()
     {
-        return GetMinPhysicalScreenSize() >= MAX_TABLET_SCREEN_SIZE;
+        return GetMinPhysicalScreenSize() >= MIN_TABLET_SCREEN_SIZE;
     }
 
     private static bool? _isDesktop = null;
@@ -101,7 +101,6 @@ public class DeviceDetector : MonoBehaviour
     {
         float width = Screen.width;
         float height = Screen.height;
-        var minRes = (float)Screen.width < (float)Screen.height ? (float)Screen.width : (float)Screen.height;
         // Screen.dpi is 0 when unknown; dividing by 1 then leaves sizes in pixels instead of
         // dividing by zero. For example, 1080x1920 at 480 dpi gives 2.25 by 4, so 2.25 is
         // returned.

@@ -63,8 +63,7 @@ public class EquipmentButtonsController : MonoBehaviour
     void InitPopup(EquipmentPopupController popup, Button button, BodyPart bodyPart, params ItemType[] itemTypes)
     {
         popup.bodyPart = bodyPart;
-        var items = new List<ItemParameters>(AllXmlParameters.itemsInfo.GetAllItems(itemTypes, true, true));
-        popup.InitItems(items.ToArray());
+        popup.InitItems(AllXmlParameters.itemsInfo.GetAllItems(itemTypes, true, true));
         popup.OnItemButtonClicked += ItemButtonClicked;
 
         button.onClick.AddListener(() => OpenPopup(bodyPart));

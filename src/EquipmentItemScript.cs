@@ -35,9 +35,9 @@ public class EquipmentItemScript : MonoBehaviour {
         button = GetComponent<Button>();
         button.onClick.AddListener(() => {
             // Clicking the worn item sends an empty id, which takes it off.
-            string itemID = (PlayerStickmanProfile.GetItemID(this.bodyPart).Equals(itemId)) ? string.Empty : itemId;
+            string idToWear = (PlayerStickmanProfile.GetItemID(this.bodyPart).Equals(itemId)) ? string.Empty : itemId;
             if (OnWearItem != null) {
-                OnWearItem(this.bodyPart, itemID);
+                OnWearItem(this.bodyPart, idToWear);
             }
             UpdateState();
         });

@@ -74,41 +74,41 @@ public class EquipmentScene : StickmanMain
 		PlayerStickmanProfile.SetItemID (bodyPart , itemID);
 		dollView.SetCloth (bodyPart , itemID);
 
-		EquipmentItemScript newItemScript;
+		EquipmentItemScript itemButton;
 
 		// Hand items are looked up under both hand slots, since the same item can have a button in
 		// either list.
 		if(bodyPart == BodyPart.LeftHand || bodyPart == BodyPart.RightHand)
 		{
-			newItemScript = buttonsController.GetItemButtonByID(BodyPart.LeftHand , oldItemId); 
-			if (newItemScript != null)
+			itemButton = buttonsController.GetItemButtonByID(BodyPart.LeftHand , oldItemId); 
+			if (itemButton != null)
 			{
-				newItemScript.UpdateState();
+				itemButton.UpdateState();
 			}
-			newItemScript = buttonsController.GetItemButtonByID(BodyPart.LeftHand , itemID);
-			if (newItemScript != null)
+			itemButton = buttonsController.GetItemButtonByID(BodyPart.LeftHand , itemID);
+			if (itemButton != null)
 			{
-				newItemScript.UpdateState();
+				itemButton.UpdateState();
 			}
-			newItemScript = buttonsController.GetItemButtonByID(BodyPart.RightHand , oldItemId);
-			if (newItemScript != null)
+			itemButton = buttonsController.GetItemButtonByID(BodyPart.RightHand , oldItemId);
+			if (itemButton != null)
 			{
-				newItemScript.UpdateState();
+				itemButton.UpdateState();
 			}
-			newItemScript = buttonsController.GetItemButtonByID(BodyPart.RightHand , itemID);
-			if (newItemScript != null)
+			itemButton = buttonsController.GetItemButtonByID(BodyPart.RightHand , itemID);
+			if (itemButton != null)
 			{
-				newItemScript.UpdateState();
+				itemButton.UpdateState();
 			}
 		}else
 		{
-			newItemScript = buttonsController.GetItemButtonByID(bodyPart, oldItemId);
-			if (newItemScript != null)
-				newItemScript.UpdateState();
+			itemButton = buttonsController.GetItemButtonByID(bodyPart, oldItemId);
+			if (itemButton != null)
+				itemButton.UpdateState();
 			
-			newItemScript = buttonsController.GetItemButtonByID(bodyPart, itemID);
-			if (newItemScript != null)
-				newItemScript.UpdateState();
+			itemButton = buttonsController.GetItemButtonByID(bodyPart, itemID);
+			if (itemButton != null)
+				itemButton.UpdateState();
 
 			// Only head and chest changes alter the portrait, so only they trigger the capture.
 			if (bodyPart == BodyPart.Head || bodyPart == BodyPart.Chest)
@@ -157,7 +157,6 @@ public class EquipmentScene : StickmanMain
     /// </summary>
     private void MakeAvatar(Camera camera, RectTransform rect)
     {
-		Rect r = rect.rect;
 		Vector3[] corners = new Vector3[4];
 		rect.GetWorldCorners(corners);
 		// Corners are reduced to min and max so the area stays correct whatever order or rotation

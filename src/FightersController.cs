@@ -116,9 +116,9 @@ public class FightersController : MonoBehaviour
         CheckFinish();
     }
 
-    void DestroyAICharacter(RagdollController ragdollcController)
+    void DestroyAICharacter(RagdollController ragdollController)
     {
-        RemoveStickman(ragdollcController, CharacterType.AI);
+        RemoveStickman(ragdollController, CharacterType.AI);
         CheckFinish();
     }
 
@@ -262,8 +262,7 @@ public class FightersController : MonoBehaviour
 
     static void SetStripes(RagdollController fighter, StickmanParametersInfo parameters)
     {
-        string id = string.Empty;
-        id = parameters.leftHandID;
+        string id = parameters.leftHandID;
         SpriteRenderer stripeRenderer = fighter.leftHandStripe;
         DrawStripe(stripeRenderer, instance.handBronzeStripe, instance.handSilverStripe, instance.handGoldenStripe, id);
         id = parameters.rightHandID;
@@ -450,7 +449,7 @@ public class FightersController : MonoBehaviour
         {
             // Rage against shield is a weighted draw: for example rage 30 and block 10 gives a
             // power hit 75% of the time and a block otherwise.
-            float rng = Random.Range(0f, (float)(dealerParameters.rage + catcherParameters.block));
+            float rng = Random.Range(0f, dealerParameters.rage + catcherParameters.block);
             if (rng < dealerParameters.rage)
             {
                 dealType = 2;
@@ -472,8 +471,8 @@ public class FightersController : MonoBehaviour
         {
             // Both chances are squared and kept at 1% or more; for example rage 10 and block 10
             // gives power (10/35)^2 ≈ 0.08 and block the same, leaving about 84% for normal hits.
-            float missProb = dealerParameters.rage / (2.5f * catcherParameters.block + dealerParameters.rage);
-            missProb = Mathf.Max(0.01f, missProb * missProb);
+            float powerProb = dealerParameters.rage / (2.5f * catcherParameters.block + dealerParameters.rage);
+            powerProb = Mathf.Max(0.01f, powerProb * powerProb);
             float block = catcherParameters.block / (catcherParameters.block + 2.5f * dealerParameters.rage);
             block = Mathf.Max(0.01f, block * block);
             float rng = Random.Range(0f, 1f);
@@ -483,7 +482,7 @@ public class FightersController : MonoBehaviour
             {
                 dealType = 0;
             }
-            else if (rng > 1 - missProb)
+            else if (rng > 1 - powerProb)
             {
                 dealType = 2;
             }
@@ -493,7 +492,7 @@ public class FightersController : MonoBehaviour
             }
         }
 
-        float minDamage = (float)dealType;
+        float minDamage = dealType;
 
         float dealMultyplayer;
         switch (dealType)

@@ -53,7 +53,7 @@ public class GameController : MonoBehaviour
 
     #endregion Singelton
 
-    List<Text> hiddendext;
+    List<Text> hiddenTexts;
 
     int resurrectPrice = 5;
 
@@ -132,12 +132,12 @@ public class GameController : MonoBehaviour
         // defined.
         var oldParams = BaseParametersInfo.instance.GetBaseParameters(level - 1).baseParameters;
         var newParams = BaseParametersInfo.instance.GetBaseParameters(level).baseParameters;
-        var ItemsInfo = AllXmlParameters.itemsInfo;
-        var bonuses = ItemsInfo.GetItemParameters(PlayerStickmanProfile.HelmetId).bonus;
-        bonuses += ItemsInfo.GetItemParameters(PlayerStickmanProfile.ChestGuardId).bonus;
-        bonuses += ItemsInfo.GetItemParameters(PlayerStickmanProfile.BootsId).bonus;
-        bonuses += ItemsInfo.GetItemParameters(PlayerStickmanProfile.LeftHandId).bonus;
-        bonuses += ItemsInfo.GetItemParameters(PlayerStickmanProfile.RightHandId).bonus;
+        var itemsInfo = AllXmlParameters.itemsInfo;
+        var bonuses = itemsInfo.GetItemParameters(PlayerStickmanProfile.HelmetId).bonus;
+        bonuses += itemsInfo.GetItemParameters(PlayerStickmanProfile.ChestGuardId).bonus;
+        bonuses += itemsInfo.GetItemParameters(PlayerStickmanProfile.BootsId).bonus;
+        bonuses += itemsInfo.GetItemParameters(PlayerStickmanProfile.LeftHandId).bonus;
+        bonuses += itemsInfo.GetItemParameters(PlayerStickmanProfile.RightHandId).bonus;
         // Shows stats before and after the level with the same equipment bonus added to both.
         levelUpPopup.OpenPanel(oldParams + bonuses, newParams + bonuses, level, 5);
     }
@@ -199,11 +199,11 @@ public class GameController : MonoBehaviour
 
     void ShowTexts()
     {
-        if (hiddendext == null)
+        if (hiddenTexts == null)
         {
             return;
         }
-        foreach (Text t in hiddendext)
+        foreach (Text t in hiddenTexts)
         {
             t.enabled = true;
         }
@@ -291,14 +291,14 @@ public class GameController : MonoBehaviour
         
         Vector3 position = new Vector3(startX, playingArena.center.y, 0);
 
-        StickmanParametersInfo parametes = CreateStickmanParametersInfo(PlayerStickmanProfile.PlayerLevel,
+        StickmanParametersInfo playerParameters = CreateStickmanParametersInfo(PlayerStickmanProfile.PlayerLevel,
             PlayerStickmanProfile.LeftHandId,
             PlayerStickmanProfile.RightHandId,
             PlayerStickmanProfile.HelmetId,
             PlayerStickmanProfile.ChestGuardId,
             PlayerStickmanProfile.BootsId);
         GameObject playerRagdoll = FightersController.CreateStickman(
-            parametes,
+            playerParameters,
             position,
             CharacterType.Player);
         position.x += characterGap;
@@ -319,9 +319,9 @@ public class GameController : MonoBehaviour
         stickmanHealthBar.minValue = 0;
         stickmanHealthBar.maxValue = playerRagdoll.GetComponent<RagdollController>().totalParameters.maxHealth;
         stickmanHealthBar.value = stickmanHealthBar.maxValue;
-        playerRagdoll.GetComponent<RagdollController>().OnHealthChanged += (float obj) =>
+        playerRagdoll.GetComponent<RagdollController>().OnHealthChanged += (float health) =>
         {
-            stickmanHealthBar.value = obj;
+            stickmanHealthBar.value = health;
         };
 
 
@@ -331,18 +331,17 @@ public class GameController : MonoBehaviour
         enemyHealthBar.minValue = 0;
         foreach (var ragdollParameters in levelInfo.items)
         {
-            var _ragdollController = FightersController.CreateStickman(
+            var enemyController = FightersController.CreateStickman(
                 ragdollParameters, position,
                 CharacterType.AI).GetComponent<RagdollController>();
             // The one enemy bar takes the last created enemy's max health until an enemy's health
             // changes, when it switches to that enemy.
-            enemyHealthBar.maxValue = _ragdollController.totalParameters.maxHealth;
+            enemyHealthBar.maxValue = enemyController.totalParameters.maxHealth;
             enemyHealthBar.value = enemyHealthBar.maxValue;
-            RagdollController tempRagdollController = _ragdollController;
-            _ragdollController.OnHealthChanged += (float obj) =>
+            enemyController.OnHealthChanged += (float health) =>
             {
-                enemyHealthBar.maxValue = tempRagdollController.totalParameters.maxHealth;
-                enemyHealthBar.value = obj;
+                enemyHealthBar.maxValue = enemyController.totalParameters.maxHealth;
+                enemyHealthBar.value = health;
             };
             position.x += characterGap;
         }

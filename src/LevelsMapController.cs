@@ -11,7 +11,7 @@ public class LevelsMapController : MonoBehaviour {
     public ScrollRect scrollRect;
 
     private int currentTheme;
-    private int max;
+    private int themesCount;
 
     private float[] border;
 
@@ -19,7 +19,7 @@ public class LevelsMapController : MonoBehaviour {
 
     void Start()
     {
-        max = StickmanLevelManager.CountThemes();
+        themesCount = StickmanLevelManager.CountThemes();
 
         // Three boundaries split scroll positions into four themes.
         border = new float[] { 0.2f, 0.5f, 0.8f };

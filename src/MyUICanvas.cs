@@ -65,21 +65,21 @@ public class MyUICanvas : MonoBehaviour
         }
         else
         {
-            Touch[] allTocuhes = Input.touches;
+            Touch[] allTouches = Input.touches;
             if (isTouchControl)
             {
                 // stick's touch for control
-                int currentTouchIndex = System.Array.FindIndex(allTocuhes, t => t.fingerId == currentControllerTouchId);
+                int currentTouchIndex = System.Array.FindIndex(allTouches, t => t.fingerId == currentControllerTouchId);
                 // The tracked finger is still present; refresh its data so its position is current
                 // this frame.
                 if (currentTouchIndex > -1)
                 {
-                    currentTouch = allTocuhes[currentTouchIndex];
+                    currentTouch = allTouches[currentTouchIndex];
                     // An ending touch is still listed on its last frame, so hand control over now
                     // rather than steering toward a lifted finger.
                     if (currentTouch.phase == TouchPhase.Ended || currentTouch.phase == TouchPhase.Canceled)
                     {
-                        if (FindNewTouch(allTocuhes))
+                        if (FindNewTouch(allTouches))
                         {
                             currentControllerTouchId = currentTouch.fingerId;
                         }
@@ -90,7 +90,7 @@ public class MyUICanvas : MonoBehaviour
                         }
                     }
                 }
-                else if (FindNewTouch(allTocuhes))
+                else if (FindNewTouch(allTouches))
                 {
                     currentControllerTouchId = currentTouch.fingerId;
                 }
@@ -100,7 +100,7 @@ public class MyUICanvas : MonoBehaviour
                     currentControllerTouchId = -1;
                 }
             }
-            else if (FindNewTouch(allTocuhes))
+            else if (FindNewTouch(allTouches))
             {
                 isTouchControl = true;
                 currentControllerTouchId = currentTouch.fingerId;
@@ -109,8 +109,7 @@ public class MyUICanvas : MonoBehaviour
 
         if (isMouseControl)
         {
-            Vector2 dir = new Vector2();
-            dir = mainCamera.ScreenToWorldPoint(Input.mousePosition);
+            Vector2 dir = mainCamera.ScreenToWorldPoint(Input.mousePosition);
             playerMoveScript.isControl = true;
             // Speed grows with distance from the head: a point 2 units away with maxSpeed 5 gives
             // a vector of length 10.
@@ -118,8 +117,7 @@ public class MyUICanvas : MonoBehaviour
         }
         else if (isTouchControl)
         {
-            Vector2 dir = new Vector2();
-            dir = mainCamera.ScreenToWorldPoint(currentTouch.position);
+            Vector2 dir = mainCamera.ScreenToWorldPoint(currentTouch.position);
             playerMoveScript.isControl = true;
             playerMoveScript.moveVector = (dir - (Vector2)playerFighter.Head.transform.position) * playerFighter.totalParameters.maxSpeed;
         }

@@ -16,7 +16,7 @@ public class PushNotificationAndroid
 		if (Application.platform == RuntimePlatform.Android)
 		{
 			var text = (Resources.Load("notification") as TextAsset).text;
-			var cityArray = text.Split('\n');
+			var messages = text.Split('\n');
 
 			using (AndroidJavaClass javaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 			{
@@ -31,7 +31,7 @@ public class PushNotificationAndroid
 					notificationObject = javaClass.CallStatic<AndroidJavaObject>("instance");
 
 					notificationObject.Call("setContext", playerActivityContext);
-					notificationObject.Call("SendNotification", cityArray, timeIntervalSeconds);
+					notificationObject.Call("SendNotification", messages, timeIntervalSeconds);
 				}
 			}
 		}
@@ -43,7 +43,7 @@ public class PushNotificationAndroid
 	/// </summary>
 	public bool getSend()
 	{
-		var b = false;
+		var sent = false;
 
 		// The activity and plugin instance are fetched again on every call, so this works even if
 		// the object was built off Android.
@@ -60,17 +60,17 @@ public class PushNotificationAndroid
 				notificationObject = javaClass.CallStatic<AndroidJavaObject>("instance");
 
 				notificationObject.Call("setContext", playerActivityContext);
-				b = notificationObject.Call<bool>("getSend");
+				sent = notificationObject.Call<bool>("getSend");
 			}
 		}
 
-		return b;
+		return sent;
 	}
 
 	public string currentMessage()
 	{
 		// Stays null if the plugin returns no message.
-		string b = null;
+		string message = null;
 
 		using (AndroidJavaClass javaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{
@@ -85,10 +85,10 @@ public class PushNotificationAndroid
 				notificationObject = javaClass.CallStatic<AndroidJavaObject>("instance");
 
 				notificationObject.Call("setContext", playerActivityContext);
-				b = notificationObject.Call<string>("currentMessage");
+				message = notificationObject.Call<string>("currentMessage");
 			}
 		}
 
-		return b;
+		return message;
 	}
 }

@@ -29,11 +29,11 @@ public class PushNotificationsWrapper : MonoBehaviour
         {
             if (_lastPushNoteText == null)
             {
-                PushNotificationsWrapper nSaver = FindObjectOfType<PushNotificationsWrapper>();
+                PushNotificationsWrapper wrapper = FindObjectOfType<PushNotificationsWrapper>();
 
-                if (nSaver != null)
+                if (wrapper != null)
                 {
-                    _lastPushNoteText = nSaver.GetLastPushNote();
+                    _lastPushNoteText = wrapper.GetLastPushNote();
                 }
             }
            

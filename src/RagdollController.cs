@@ -238,7 +238,7 @@ public class RagdollController : MonoBehaviour
             return;
         }
 
-        int INSTANCE_LAYER = LayerMask.NameToLayer("Ignore Raycast");
+        int ignoreRaycastLayer = LayerMask.NameToLayer("Ignore Raycast");
         
         beforeResurrectPartPosition = new Vector3[ragdollParts.Length];
         beforeResurrectPartRotation = new Vector3[ragdollParts.Length];
@@ -252,7 +252,7 @@ public class RagdollController : MonoBehaviour
             beforeResurrectPartPosition[i] = ragdollParts[i].transform.localPosition;
             beforeResurrectPartRotation[i] = ragdollParts[i].transform.localEulerAngles;
             
-            ragdollParts[i].gameObject.layer = INSTANCE_LAYER;
+            ragdollParts[i].gameObject.layer = ignoreRaycastLayer;
         }
         
         // Over 2 seconds, moves every part from its fallen pose back to the pose recorded in
@@ -349,9 +349,9 @@ public class RagdollController : MonoBehaviour
     
     private void DestroyMaster()
     {
-        string s_masterName = LayerMask.LayerToName(gameObject.layer);
+        string layerName = LayerMask.LayerToName(gameObject.layer);
         // Only the last character is read. Example: layer "Ragdoll3" frees slot 3.
-        int stickmanNumber = int.Parse(s_masterName.Substring(s_masterName.Length - 1));
+        int stickmanNumber = int.Parse(layerName.Substring(layerName.Length - 1));
         FightersController.instance.ReturnLayerNumberToFree(stickmanNumber);
         
         if (OnRagdollDestroyed != null)

@@ -28,11 +28,11 @@ public class SceneConstructor : MonoBehaviour {
 
     public void CreateScenesList()
     {
-        string[] lvls = GetComponent<ReadSceneNames>().scenes;
+        string[] sceneNames = GetComponent<ReadSceneNames>().scenes;
 
-        foreach (string lvl in lvls)
+        foreach (string sceneName in sceneNames)
         {
-            CreateConstructItem(lvl);
+            CreateConstructItem(sceneName);
         }
     }
 }

@@ -192,11 +192,10 @@ public class StickmanShopPopup : MonoBehaviour
 
         for (int i = 0; i < toggles.Length; i++)
         {
-            int t = i;
-            toggles[t].onValueChanged.AddListener(tabs[t].SetObjectActive);
+            toggles[i].onValueChanged.AddListener(tabs[i].SetObjectActive);
             // Syncs each tab with its toggle's starting state, since the listener only fires on
             // later changes.
-            tabs[t].SetObjectActive(toggles[t].isOn);
+            tabs[i].SetObjectActive(toggles[i].isOn);
         }
     }
 
@@ -214,19 +213,19 @@ public class StickmanShopPopup : MonoBehaviour
             ItemType.Boots }, true, true);
         foreach (var item in allItems)
         {
-            Transform itemTransform = GetItemParentByType(item.itemType);
+            Transform itemParent = GetItemParentByType(item.itemType);
             GameObject currentItem = Instantiate(shopItemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-            currentItem.transform.SetParent(itemTransform, false);
+            currentItem.transform.SetParent(itemParent, false);
             // Copied into a local so each buy callback keeps its own item ID.
             string tempID = item.id;
             ShopItemScript itemScript = currentItem.GetComponent<ShopItemScript>();
             Sprite valueTypeSprite = item.valueType == ValueType.Gold ? goldSprite : crystalSprite;
             // Any class other than Bronze or Silver gets the golden background.
-            Sprite itemBackgroundTemp = item.itemClass == ItemClass.Bronze ? bronzeItemSprite :
+            Sprite itemBackground = item.itemClass == ItemClass.Bronze ? bronzeItemSprite :
                 item.itemClass == ItemClass.Silver ? silverItemSprite : goldenItemSprite;
             // GetItemIcon throws when no sprite is named exactly like the item ID, so every listed
             // item needs a matching icon.
-            itemScript.Init(item.id, item.price, itemBackgroundTemp, valueTypeSprite, GetItemIcon(item.id),
+            itemScript.Init(item.id, item.price, itemBackground, valueTypeSprite, GetItemIcon(item.id),
                 delegate()
                 {
                     BuyItem(tempID, itemScript);
@@ -245,9 +244,8 @@ public class StickmanShopPopup : MonoBehaviour
         allBoosters.AddRange(AllXmlParameters.shopAdditionalItemsInfo.GetAllRages());
         for (int i = 0; i < allBoosters.Count; i++)
         {
-            int j = i;
             Sprite shopSprite = null;
-            switch (allBoosters[j].valueType)
+            switch (allBoosters[i].valueType)
             {
                 case ValueType.Gold:
                     shopSprite = goldSprite;
@@ -258,7 +256,7 @@ public class StickmanShopPopup : MonoBehaviour
                 default: break;
             }
             // A value type other than Gold or Crystal passes a null sprite.
-            allBoostersScripts[j].Init(allBoosters[j].valueType, shopSprite, allBoosters[j].price, allBoosters[j].count, allBoosters[j].boosterType);
+            allBoostersScripts[i].Init(allBoosters[i].valueType, shopSprite, allBoosters[i].price, allBoosters[i].count, allBoosters[i].boosterType);
         }
     }
 
@@ -284,9 +282,8 @@ public class StickmanShopPopup : MonoBehaviour
         }
         for (int i = 0; i < offersList.Count; i++)
         {
-            int j = i;
             Sprite shopSprite = null;
-            switch (offersList[j].valueType)
+            switch (offersList[i].valueType)
             {
                 case ValueType.Gold:
                     shopSprite = goldSprite;
@@ -296,7 +293,7 @@ public class StickmanShopPopup : MonoBehaviour
                     break;
                 default: break;
             }
-            resourcesScriptArray[i].Init(offersList[i].valueType, shopSprite, offersList[j].price, offersList[j].count, resourcesType);
+            resourcesScriptArray[i].Init(offersList[i].valueType, shopSprite, offersList[i].price, offersList[i].count, resourcesType);
         }
     }
 
